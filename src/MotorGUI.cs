@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MotorGUI : MonoBehaviour {
+
+	public bool levelclear;
+}

@@ -1,0 +1,18 @@
+// Stand-in for the ad, analytics and store services: unpaid unless a test sets PaidVersion; showAds
+// and ga.LogScreen only record what was asked.
+using System.Collections.Generic;
+
+public class AdsControl
+{
+	public static AdsControl Instance = new AdsControl ();
+	public bool PaidVersion;
+	public int adsShown;
+	public Analytics ga = new Analytics ();
+	public void showAds () => adsShown++;
+}
+
+public class Analytics
+{
+	public List<string> screens = new List<string> ();
+	public void LogScreen (string screen) => screens.Add (screen);
+}
