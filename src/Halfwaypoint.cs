@@ -28,8 +28,7 @@ public class Halfwaypoint : MonoBehaviour {
 
         if (distance < 5 && !trigered)
         {
-            // trigered stays set for two seconds, so one pass within 5 units counts once rather
-            // than every frame.
+            // trigered stays set until the bike has left, so a pass counts once.
             trigered = true;
             StartCoroutine(trigeredroutine());
             // This check runs before the increment, so the level clears on the pass after
@@ -53,7 +52,8 @@ public class Halfwaypoint : MonoBehaviour {
 
     IEnumerator trigeredroutine()
     {
-        yield return new WaitForSeconds(2f);
+        do yield return new WaitForSeconds(2f);
+        while (Vector3.Distance(transform.position, biker.transform.position) < 5);
         trigered = false;
     }
 }

@@ -4,15 +4,15 @@ using System.Collections.Generic;
 
 public class AdsControl
 {
-	public static AdsControl Instance = new AdsControl ();
+	public static AdsControl Instance = new ();
 	public bool PaidVersion;
 	public int adsShown;
-	public Analytics ga = new Analytics ();
+	public Analytics ga = new ();
 	public void showAds () => adsShown++;
 }
 
 public class Analytics
 {
-	public List<string> screens = new List<string> ();
+	public List<string> screens = new ();
 	public void LogScreen (string screen) => screens.Add (screen);
 }

@@ -67,7 +67,7 @@ namespace UnityEngine
 	public static class Screen { public static int width = 1024, height = 768; public static bool showCursor = true; }
 	public static class AudioListener { public static float volume = 1; }
 	public static class Debug { public static void Log (object message) => Console.WriteLine (message); }
-	public static class Random { public static int Range (int min, int max) => gen.Next (min, max); static System.Random gen = new System.Random (); }
+	public static class Random { public static int Range (int min, int max) => gen.Next (min, max); static System.Random gen = new (); }
 	public class AudioClip { }
 	public class Texture { }
 	public class GUIStyle { }

@@ -95,6 +95,7 @@ public class JobTests
 			Engine.Frame (2);
 			level.Ride (180);
 			Engine.Frame (1);
+			Engine.Frame (pass < 4 ? 2 : 0);
 			Engine.Frame (0.5f);
 			Assert.Equal (pass < 4 ? pass : 3, level.cam.lapcounter);
 			Assert.Equal (pass == 4, level.motor.levelclear && level.gui.levelclear);
