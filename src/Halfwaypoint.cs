@@ -24,7 +24,7 @@ public class Halfwaypoint : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        float distance = Vector3.Distance(gameObject.transform.position, biker.gameObject.transform.position);
+        float distance = Vector3.Distance(transform.position, biker.transform.position);
 
         if (distance < 5 && !trigered)
         {

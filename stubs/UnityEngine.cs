@@ -120,7 +120,6 @@ namespace UnityEngine
 		public Transform transform;
 		internal List<Component> components = new ();
 		public GameObject (string name) { this.name = name; transform = AddComponent<Transform> (); Engine.scene.Add (this); }
-		public GameObject gameObject => this;
 		public T AddComponent<T> () where T : Component, new () { var c = new T { gameObject = this }; components.Add (c); return c; }
 		public T GetComponent<T> () where T : Component => (T)components.Find (c => c is T);
 		public void SetActive (bool value) => activeSelf = value;
