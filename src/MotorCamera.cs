@@ -253,15 +253,14 @@ public class MotorCamera : MonoBehaviour
 			GUI.DrawTexture (new Rect (0, 0, 1030, 749), TopBar);
 			// Bar width is 180 * (10 + speed * 2.9) / 220. Speed 0 gives about 8 px; speed about
 			// 72.4 fills 180 px. Nothing clamps it above that.
-			float f = 10 + carscript.speed * 2.9f;
-			float tempf = f / 220.0f;
+			float rpmFill = (10 + carscript.speed * 2.9f) / 220.0f;
 
 			GUI.Label (new Rect (146, 57, 100, 100), lapcounter.ToString () + "/", lapstyle2);
 			GUI.Label (new Rect (177, 57, 100, 100), lapAllowed.ToString (), lapstyle);
 			GUI.Label (new Rect (180, 57, 100, 100), "LAP", laptitle);
 	
 			GUI.Label (new Rect (340, 120, 348, 48), "", rpmBarMeterback);
-			GUI.Label (new Rect (353, 125, 180 * tempf, 37), "", rpmBarMeter);
+			GUI.Label (new Rect (353, 125, 180 * rpmFill, 37), "", rpmBarMeter);
 			GUI.Label (new Rect (325, 119, 373, 50), "", rpmBar);
 
 			if (!pause) {
